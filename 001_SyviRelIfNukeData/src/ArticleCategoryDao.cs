@@ -1,0 +1,7 @@
+using SyviRel.XFramework.Data;
+namespace SyviRel.IfNuke.Data
+{
+    public class ArticleCategoryDao
+    {
+    }
+}

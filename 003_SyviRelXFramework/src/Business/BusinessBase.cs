@@ -1,0 +1,10 @@
+namespace SyviRel.XFramework.Business
+{
+    public class BusinessBase : IBusiness
+    {
+        public BusinessBase()
+        {
+
+        }
+    }
+}

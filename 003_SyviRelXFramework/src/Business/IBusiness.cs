@@ -1,0 +1,5 @@
+using SyviRel.XFramework.Data;
+
+namespace SyviRel.XFramework.Business
+{
+}

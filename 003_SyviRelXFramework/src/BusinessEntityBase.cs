@@ -1,0 +1,10 @@
+namespace SyviRel.XFramework
+{
+    public class BusinessEntityBase : IBusinessEntity
+    {
+        public BusinessEntityBase()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace SyviRel.XFramework.Data
+{
+    public class DaoBase : IDao
+    {
+        public DaoBase()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace SyviRel.XFramework.Data
+{
+    public class DaoFactory
+    {
+    }
+}
