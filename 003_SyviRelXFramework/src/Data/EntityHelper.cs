@@ -53,7 +53,7 @@ namespace SyviRel.XFramework.Data
         /// <param name="id">Id</param>
         public static bool IsExist(int id)
         {
-            throw new Exception("not implemented!");
+            return SelectById(id) != null;
         }
 
         /// <summary>
