@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Web;
 using System.Web.UI;
 using SyviRel.IfNuke.Web.UI;
 using Xunit;
@@ -37,8 +38,9 @@ namespace SyviRel.Tests
 
         private static string ReadProperties(string query, params string[] roles)
         {
+            HttpContext context = Requests.Set(query, roles);
             SpacePage page = new SpacePage();
-            page.ProcessRequest(Requests.Set(query, roles));
+            page.ProcessRequest(context);
             return page.Properties;
         }
 

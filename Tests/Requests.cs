@@ -9,7 +9,8 @@ using Xunit;
 namespace SyviRel.Tests
 {
     /// <summary>
-    /// Sets HttpContext.Current to a request with the given query string and user roles.
+    /// Sets HttpContext.Current to a request with the given query string and user roles. Tests
+    /// call it before they make a page, so that the web configuration is read as set up here.
     /// </summary>
     internal static class Requests
     {
