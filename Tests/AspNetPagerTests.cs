@@ -10,7 +10,6 @@ namespace SyviRel.Tests
         [Fact]
         public void RendersALinkForEachOtherPage()
         {
-            Requests.Set("");
             Page page = new Page();
             AspNetPager pager = new AspNetPager();
             pager.ID = "ccSearchPager";

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 using System.Security.Principal;
 using System.Web;
 using Xunit;
@@ -9,12 +10,15 @@ using Xunit;
 namespace SyviRel.Tests
 {
     /// <summary>
-    /// Sets HttpContext.Current to a request with the given query string and user roles. Tests
-    /// call it before they make a page, so that the web configuration is read as set up here.
+    /// Sets HttpContext.Current to a request with the given query string and user roles.
     /// </summary>
     internal static class Requests
     {
-        static Requests()
+        /// <summary>
+        /// Runs when the test assembly loads, before any test reads the web configuration.
+        /// </summary>
+        [ModuleInitializer]
+        internal static void SetUp()
         {
             // Mono's web configuration takes the application's paths from these, and reads the
             // web.config in the test folder as a hosted application does.
@@ -32,5 +36,13 @@ namespace SyviRel.Tests
             HttpContext.Current = context;
             return context;
         }
+    }
+}
+
+namespace System.Runtime.CompilerServices
+{
+    [AttributeUsage(AttributeTargets.Method)]
+    internal sealed class ModuleInitializerAttribute : Attribute
+    {
     }
 }
