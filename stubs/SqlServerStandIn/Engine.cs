@@ -1,6 +1,6 @@
 // Stand-in for SQL Server (see Program.cs): carries out the T-SQL of this project's scripts and
 // code in SQLite: GO batches, CREATE TABLE with IDENTITY, CREATE PROCEDURE with defaults and
-// OUTPUT, procedure calls, SELECT @x = ..., ISNULL, SCOPE_IDENTITY and CHARINDEX.
+// OUTPUT, procedure calls, sp_executesql, SELECT @x = ..., ISNULL, SCOPE_IDENTITY and CHARINDEX.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -34,10 +34,10 @@ namespace SqlServerStandIn
     {
         private const RegexOptions Options = RegexOptions.IgnoreCase | RegexOptions.Singleline;
         private static readonly Regex CreateProcedure = new Regex(@"^\s*CREATE\s+PROC(?:EDURE)?\s+(?:\[?dbo\]?\.)?\[?(\w+)\]?(.*?)\bAS\b(.*)$", Options);
-        private static readonly Regex ParameterDeclaration = new Regex(@"@(\w+)\s+(\w+(?:\s*\([^)]*\))?)(?:\s*=\s*('(?:[^']|'')*'|[-\w.]+))?(\s+OUT(?:PUT)?)?", Options);
+        private static readonly Regex ParameterDeclaration = new Regex(@"@(\w+)\s+(\w+(?:\s*\([^)]*\))?)(?:\s*=\s*([-\w]+))?(\s+OUT(?:PUT)?)?", Options);
         private static readonly Regex Assignment = new Regex(@"^\s*SELECT\s+@(\w+)\s*=(.*)$", Options);
         private static readonly Regex Identity = new Regex(@"\bint\s+IDENTITY\s*\(\s*\d+\s*,\s*\d+\s*\)(\s+NOT\s+NULL)?\s+PRIMARY\s+KEY", Options);
-        private static readonly Regex Token = new Regex(@"--[^\n]*|\bN?'(?:[^']|'')*'|'(?:[^']|'')*'|@\w+|\bISNULL\s*\(|\bSCOPE_IDENTITY\s*\(\s*\)", Options);
+        private static readonly Regex Token = new Regex(@"--[^\n]*|'(?:[^']|'')*'|@\w+|\bISNULL\s*\(|\bSCOPE_IDENTITY\s*\(\s*\)", Options);
         private static readonly Regex Statement = new Regex(@"(?:--[^\n]*|'(?:[^']|'')*'|[^;'])+", Options);
 
         private readonly SqliteConnection connection = new SqliteConnection("Data Source=:memory:");
@@ -169,8 +169,8 @@ namespace SqlServerStandIn
         }
 
         /// <summary>
-        /// T-SQL to SQLite, a token at a time: variables become parameters, N'' literals plain
-        /// ones, ISNULL and SCOPE_IDENTITY their SQLite names.
+        /// T-SQL to SQLite, a token at a time: variables become parameters, ISNULL and
+        /// SCOPE_IDENTITY take their SQLite names; comments and string literals stay.
         /// </summary>
         private static string Translate(string token, SqliteCommand command, Dictionary<string, object> variables)
         {
@@ -185,7 +185,6 @@ namespace SqlServerStandIn
                 if (!command.Parameters.Contains(name)) command.Parameters.AddWithValue(name, value);
                 return name;
             }
-            if (token.StartsWith("N'", StringComparison.OrdinalIgnoreCase)) return token.Substring(1);
             if (token.StartsWith("'") || token.StartsWith("--")) return token;
             return token.StartsWith("ISNULL", StringComparison.OrdinalIgnoreCase) ? "IFNULL(" : "last_insert_rowid()";
         }
@@ -194,18 +193,16 @@ namespace SqlServerStandIn
         private static string Kind(string declared)
         {
             string type = declared.ToLowerInvariant();
-            if (type.Contains("bigint")) return "bigint";
             if (type.Contains("int")) return "int";
             if (type.Contains("bit")) return "bit";
             if (type.Contains("date")) return "datetime";
-            if (type.Contains("real") || type.Contains("float") || type.Contains("double") || type.Contains("decimal")) return "float";
             return "nvarchar";
         }
 
         private static object Coerce(object value, string kind)
         {
             string text = value as string;
-            if (text != null && (kind == "int" || kind == "bigint" || kind == "bit"))
+            if (text != null && (kind == "int" || kind == "bit"))
             {
                 long number;
                 if (!long.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out number))
@@ -220,9 +217,7 @@ namespace SqlServerStandIn
         private static object Literal(string text)
         {
             if (text.Length == 0 || text.Equals("NULL", StringComparison.OrdinalIgnoreCase)) return DBNull.Value;
-            if (text.StartsWith("'")) return text.Substring(1, text.Length - 2).Replace("''", "'");
-            long number;
-            return long.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out number) ? number : (object)double.Parse(text, CultureInfo.InvariantCulture);
+            return long.Parse(text, CultureInfo.InvariantCulture);
         }
     }
 }

@@ -213,13 +213,12 @@ namespace SqlServerStandIn
         private static object ReadValue(BinaryReader r)
         {
             byte type = r.ReadByte();
-            if (type == 0xE7 || type == 0xEF || type == 0xA7 || type == 0xAF)
+            if (type == 0xE7)
             {
                 ushort maxLength = r.ReadUInt16();
                 r.ReadBytes(5);
                 byte[] text = maxLength == 0xFFFF ? ReadPlp(r) : ReadUShortBytes(r);
-                if (text == null) return DBNull.Value;
-                return type == 0xE7 || type == 0xEF ? Encoding.Unicode.GetString(text) : Encoding.Latin1.GetString(text);
+                return text == null ? DBNull.Value : (object)Encoding.Unicode.GetString(text);
             }
 
             r.ReadByte();
@@ -229,11 +228,9 @@ namespace SqlServerStandIn
             switch (type)
             {
                 case 0x26:
-                    return length == 1 ? b[0] : length == 2 ? BitConverter.ToInt16(b, 0) : length == 4 ? BitConverter.ToInt32(b, 0) : (object)BitConverter.ToInt64(b, 0);
+                    return length == 4 ? BitConverter.ToInt32(b, 0) : (object)BitConverter.ToInt64(b, 0);
                 case 0x68:
                     return b[0] != 0;
-                case 0x6D:
-                    return length == 4 ? BitConverter.ToSingle(b, 0) : BitConverter.ToDouble(b, 0);
                 case 0x6F:
                     return BaseDate.AddDays(BitConverter.ToInt32(b, 0)).AddMilliseconds(BitConverter.ToUInt32(b, 4) / 0.3);
                 default:
@@ -260,9 +257,7 @@ namespace SqlServerStandIn
             switch (kind)
             {
                 case "int": w.Write(new byte[] { 0x26, 4 }); break;
-                case "bigint": w.Write(new byte[] { 0x26, 8 }); break;
                 case "bit": w.Write(new byte[] { 0x68, 1 }); break;
-                case "float": w.Write(new byte[] { 0x6D, 8 }); break;
                 case "datetime": w.Write(new byte[] { 0x6F, 8 }); break;
                 default: w.Write(new byte[] { 0xE7, 0xFF, 0xFF, 0x09, 0x04, 0xD0, 0x00, 0x34 }); break;
             }
@@ -274,9 +269,7 @@ namespace SqlServerStandIn
             switch (kind)
             {
                 case "int":
-                case "bigint":
                 case "bit":
-                case "float":
                 case "datetime":
                     if (isNull)
                     {
@@ -287,20 +280,10 @@ namespace SqlServerStandIn
                         w.Write((byte)4);
                         w.Write(Convert.ToInt32(value));
                     }
-                    else if (kind == "bigint")
-                    {
-                        w.Write((byte)8);
-                        w.Write(Convert.ToInt64(value));
-                    }
                     else if (kind == "bit")
                     {
                         w.Write((byte)1);
                         w.Write((byte)(Convert.ToInt64(value) != 0 ? 1 : 0));
-                    }
-                    else if (kind == "float")
-                    {
-                        w.Write((byte)8);
-                        w.Write(Convert.ToDouble(value));
                     }
                     else
                     {
