@@ -11,6 +11,7 @@ namespace SqlServerStandIn
     {
         private const byte Done = 0xFD, DoneProc = 0xFE, DoneInProc = 0xFF;
         private static readonly DateTime BaseDate = new DateTime(1900, 1, 1);
+        private static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
 
         private readonly Stream stream;
         private readonly Engine engine;
@@ -136,7 +137,9 @@ namespace SqlServerStandIn
             WriteBVarChar(program);
             w.Write(new byte[] { 16, 0, 0, 0 });
             // ENVCHANGE: the collation that the client sends its strings with.
-            w.Write(new byte[] { 0xE3, 8, 0, 7, 5, 0x09, 0x04, 0xD0, 0x00, 0x34, 0 });
+            w.Write(new byte[] { 0xE3, 8, 0, 7, 5 });
+            w.Write(Collation);
+            w.Write((byte)0);
             WriteDone(Done, 0, 0, 0);
         }
 
@@ -259,55 +262,49 @@ namespace SqlServerStandIn
                 case "int": w.Write(new byte[] { 0x26, 4 }); break;
                 case "bit": w.Write(new byte[] { 0x68, 1 }); break;
                 case "datetime": w.Write(new byte[] { 0x6F, 8 }); break;
-                default: w.Write(new byte[] { 0xE7, 0xFF, 0xFF, 0x09, 0x04, 0xD0, 0x00, 0x34 }); break;
+                default: w.Write(new byte[] { 0xE7, 0xFF, 0xFF }); w.Write(Collation); break;
             }
         }
 
         private void WriteValue(string kind, object value)
         {
             bool isNull = value == null || value is DBNull;
-            switch (kind)
+            if (kind == "nvarchar")
             {
-                case "int":
-                case "bit":
-                case "datetime":
-                    if (isNull)
-                    {
-                        w.Write((byte)0);
-                    }
-                    else if (kind == "int")
-                    {
-                        w.Write((byte)4);
-                        w.Write(Convert.ToInt32(value));
-                    }
-                    else if (kind == "bit")
-                    {
-                        w.Write((byte)1);
-                        w.Write((byte)(Convert.ToInt64(value) != 0 ? 1 : 0));
-                    }
-                    else
-                    {
-                        DateTime date = value is DateTime ? (DateTime)value : DateTime.Parse(value.ToString(), CultureInfo.InvariantCulture);
-                        w.Write((byte)8);
-                        w.Write((date.Date - BaseDate).Days);
-                        w.Write((uint)Math.Round(date.TimeOfDay.TotalMilliseconds * 0.3));
-                    }
-                    break;
-                default:
-                    if (isNull)
-                    {
-                        w.Write(ulong.MaxValue);
-                        break;
-                    }
-                    byte[] text = Encoding.Unicode.GetBytes(Convert.ToString(value, CultureInfo.InvariantCulture));
-                    w.Write((ulong)text.Length);
-                    if (text.Length > 0)
-                    {
-                        w.Write(text.Length);
-                        w.Write(text);
-                    }
-                    w.Write(0);
-                    break;
+                if (isNull)
+                {
+                    w.Write(ulong.MaxValue);
+                    return;
+                }
+                byte[] text = Encoding.Unicode.GetBytes(Convert.ToString(value, CultureInfo.InvariantCulture));
+                w.Write((ulong)text.Length);
+                if (text.Length > 0)
+                {
+                    w.Write(text.Length);
+                    w.Write(text);
+                }
+                w.Write(0);
+            }
+            else if (isNull)
+            {
+                w.Write((byte)0);
+            }
+            else if (kind == "int")
+            {
+                w.Write((byte)4);
+                w.Write(Convert.ToInt32(value));
+            }
+            else if (kind == "bit")
+            {
+                w.Write((byte)1);
+                w.Write((byte)(Convert.ToInt64(value) != 0 ? 1 : 0));
+            }
+            else
+            {
+                DateTime date = value is DateTime ? (DateTime)value : DateTime.Parse(value.ToString(), CultureInfo.InvariantCulture);
+                w.Write((byte)8);
+                w.Write((date.Date - BaseDate).Days);
+                w.Write((uint)Math.Round(date.TimeOfDay.TotalMilliseconds * 0.3));
             }
         }
 
