@@ -31,8 +31,18 @@ namespace SyviRel.Tests
             page = page.PostBack(Module + "lstSearch", "Select$0");
             Assert.Contains("<p>second</p></span>", page.Html);
 
-            page = page.Click(Module + "btnDelete").Click(Module + "btnBack");
-            Assert.True(page.Shows("PortalModule_1_txTitle"));
+            // An emptied text box clears the field, and an empty field shows as empty, also after
+            // another text's content was shown and edited.
+            page = page.Click(Module + "btnEdit").Set(Module + "tbContent", "").Click(Module + "btnSave");
+            Assert.Contains("<span id=\"ifn_container_1_PortalModule_1_lbContent\"></span>", page.Html);
+            page = page.Click(Module + "btnBack").Click(Module + "btnAdd").Set(Module + "tbTitle", "Cycle two")
+                .Set(Module + "tbContent", "<p>two</p>").Click(Module + "btnSave").Click(Module + "btnEdit").Click(Module + "btnCancel");
+            page = page.Click(Module + "btnBack").Click(Module + "btnSearch").PostBack(Module + "lstSearch", "Select$0").Click(Module + "btnEdit");
+            Assert.Matches("id=\"ifn_container_1_PortalModule_1_tbContent\">\\s*</textarea>", page.Html);
+
+            page = page.Click(Module + "btnCancel").Click(Module + "btnDelete");
+            Assert.True(page.Shows("PortalModule_1_txTitle") && !page.Shows("PortalModule_1_lbTitle"));
+            Assert.Contains("<td>Cycle two</td>", page.Html);
             Assert.DoesNotContain("<td>Cycle</td>", page.Html);
         }
 

@@ -107,6 +107,7 @@ namespace SyviRel.IfNuke.Web.UI
 
         protected void btnSearch_Click(object sender, EventArgs e)
         {
+            PageIndex = 1;
             Search(1);
         }
 
@@ -251,9 +252,10 @@ namespace SyviRel.IfNuke.Web.UI
                     if (c is TextBox)
                     {
                         text = ((TextBox)c).Text.Trim();
-                        if (string.IsNullOrEmpty(text) == false && info1.Name == GetPropertyNameFromControlID(c.ID))
+                        if (info1.Name == GetPropertyNameFromControlID(c.ID))
                         {
-                            value = Convert.ChangeType(text, info1.PropertyType);
+                            // an empty text box clears the property to the value of a new entity
+                            value = string.IsNullOrEmpty(text) ? info1.GetValue(Activator.CreateInstance<T>(), null) : Convert.ChangeType(text, info1.PropertyType);
                             info1.SetValue(entity, value, null);
                         }
                     }
@@ -298,6 +300,7 @@ namespace SyviRel.IfNuke.Web.UI
         {
             EntityHelper<T>.Delete(id);
 
+            Back();
             Search(PageIndex);
         }
 
@@ -332,6 +335,7 @@ namespace SyviRel.IfNuke.Web.UI
                     if (null != propInfo && null != c)
                     {
                         object objValue = propInfo.GetValue(entity, null);
+                        ((Label)c).Text = string.Empty;
                         if (null != objValue)
                         {
                             string id1 = ((Label)c).ToolTip;
@@ -358,6 +362,10 @@ namespace SyviRel.IfNuke.Web.UI
                     {
                         ((CheckBox)c).Checked = false;
                     }
+                    else if (c is DropDownList)
+                    {
+                        ((DropDownList)c).ClearSelection();
+                    }
                 }
 
                 return;
@@ -377,6 +385,7 @@ namespace SyviRel.IfNuke.Web.UI
                     if (null != propInfo && null != c)
                     {
                         object objValue = propInfo.GetValue(entity, null);
+                        ((TextBox)c).Text = string.Empty;
                         if (null != objValue)
                         {
                             string id1 = ((TextBox)c).ToolTip;
