@@ -30,7 +30,21 @@ namespace SyviRel.Tests
 
             page = page.PostBack("tabs$lstSearch", "Select$0");
             Assert.Contains("<span id=\"tabs_lbLayout\">10%:80%:10%</span>", page.Html);
-            page = page.Click("tabs$btnDelete").Click("tabs$btnBack");
+
+            // Home has no layout: it shows none, also after Example tab's was shown and edited.
+            page = page.Click("tabs$btnEdit").Click("tabs$btnCancel").Click("tabs$btnBack").PostBack("tabs$ccSearchPager", "1");
+            page = page.PostBack("tabs$lstSearch", "Select$0");
+            Assert.Contains("<span id=\"tabs_lbLayout\"></span>", page.Html);
+            page = page.Click("tabs$btnEdit");
+            Assert.DoesNotMatch("value=\"[^\"]+\"[^>]*id=\"tabs_tbLayout\"", page.Html);
+
+            // An emptied text box clears the field.
+            page = page.Click("tabs$btnCancel").Click("tabs$btnBack").PostBack("tabs$ccSearchPager", "2").PostBack("tabs$lstSearch", "Select$0");
+            page = page.Click("tabs$btnEdit").Set("tabs$tbLayout", "").Click("tabs$btnSave");
+            Assert.Contains("<span id=\"tabs_lbLayout\"></span>", page.Html);
+
+            page = page.Click("tabs$btnDelete");
+            Assert.True(page.Shows("tabs_txName") && !page.Shows("tabs_lbName"));
             Assert.DoesNotContain("<td>Example tab</td>", page.Html);
         }
 
@@ -45,10 +59,12 @@ namespace SyviRel.Tests
                 .Set("modules$tbPaneName", "TopPane").Set("modules$tbTitle", "Example module").Click("modules$btnSave");
             Assert.Contains("<td>Example module</td><td>TopPane</td>", page.Html);
 
-            page = page.PostBack("modules$lstSearch", "Select$1");
+            // Example module has no file: it shows none, also after About texts' file was shown.
+            page = page.PostBack("modules$lstSearch", "Select$0").Click("modules$btnBack").PostBack("modules$lstSearch", "Select$1");
+            Assert.DoesNotMatch("value=\"[^\"]+\"[^>]*id=\"modules_tbFileSrc\"", page.Html);
             Assert.Contains("<option selected=\"selected\" value=\"2\">About</option>", page.Html);
-            page = page.Set("modules$tbTitle", "Example module 2").Click("modules$btnSave");
-            Assert.Contains("<td>Example module 2</td>", page.Html);
+            page = page.Set("modules$tbTitle", "Example module 2").Set("modules$tbPaneName", "").Click("modules$btnSave");
+            Assert.Contains("<td>Example module 2</td><td>&nbsp;</td>", page.Html);
 
             page = page.PostBack("modules$lstSearch", "Select$1").Click("modules$btnCancel");
             Assert.True(page.Shows("modules_txTitle") && !page.Shows("modules_tbTitle"));
@@ -59,7 +75,8 @@ namespace SyviRel.Tests
             Assert.DoesNotContain("<td>Example module 2</td>", page.Html);
 
             page = page.Click("modules$btnAdd").Set("modules$deTabId", "2").Set("modules$tbTitle", "Short lived").Click("modules$btnSave");
-            page = page.PostBack("modules$lstSearch", "Select$1").Click("modules$btnDelete").Click("modules$btnBack");
+            page = page.PostBack("modules$lstSearch", "Select$1").Click("modules$btnDelete");
+            Assert.True(page.Shows("modules_txTitle") && !page.Shows("modules_tbTitle"));
             Assert.DoesNotContain("<td>Short lived</td>", page.Html);
         }
     }

@@ -75,6 +75,7 @@ namespace SyviRel.Tests
             Assert.Equal("", WebUtility.ToString(double.MinValue, "double"));
             Assert.Equal("", WebUtility.ToString(decimal.MinValue, "decimal"));
             Assert.Equal("2020-01-02 03:04:05", WebUtility.ToString(date, "datetime"));
+            Assert.Equal("2020-01-02 15:04:05", date.AddHours(12).ToString(Constants.DefaultDateTimeFormat));
             Assert.Equal("2020-01-02", WebUtility.ToString(date, "date"));
             Assert.Equal("", WebUtility.ToString(MagicValue.DateTimeNull, "date"));
             Assert.Equal("", WebUtility.ToString(null, "datetime"));

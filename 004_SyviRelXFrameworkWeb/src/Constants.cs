@@ -23,6 +23,6 @@ namespace SyviRel.XFramework.Web
         /// <summary>
         /// 默认日期时间格式
         /// </summary>
-        public const string DefaultDateTimeFormat = "yyyy-MM-dd hh:mm:ss";
+        public const string DefaultDateTimeFormat = "yyyy-MM-dd HH:mm:ss";
     }
 }

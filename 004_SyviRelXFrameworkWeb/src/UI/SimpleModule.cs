@@ -182,6 +182,7 @@ namespace SyviRel.XFramework.Web.UI
         /// </summary>   
         protected void btnSearch_Click(object sender, EventArgs e)
         {
+            this.PageIndex = 1;
             this.Search(1);
         }
 
@@ -241,6 +242,7 @@ namespace SyviRel.XFramework.Web.UI
         protected void btnDelete_Click(object sender, EventArgs e)
         {
             this.Delete(this.CurrentId);
+            this.Back();
             this.Search(this.PageIndex);
         }
 
@@ -392,11 +394,10 @@ namespace SyviRel.XFramework.Web.UI
                     if (control is TextBox)
                     {
                         strValue = ((TextBox)control).Text.Trim();
-                        if (!String.IsNullOrEmpty(strValue) &&
-                            (info.Name == GetPropertyNameFromControlID(control.ID)))
+                        if (info.Name == GetPropertyNameFromControlID(control.ID))
                         {
-                            // 将TextBox的值随时转化
-                            temp = Convert.ChangeType(strValue, info.PropertyType);
+                            // 将TextBox的值随时转化，为空时取新对象的值（清空该字段）
+                            temp = String.IsNullOrEmpty(strValue) ? info.GetValue(Activator.CreateInstance<T>(), null) : Convert.ChangeType(strValue, info.PropertyType);
 
                             // 将对象属性用约定方法进行调用
                             info.SetValue(entity, temp, null);
@@ -504,6 +505,11 @@ namespace SyviRel.XFramework.Web.UI
                     {
                         ((CheckBox)control).Checked = false;
                     }
+                    // 控件为DropDownList的场合
+                    else if (control is DropDownList)
+                    {
+                        ((DropDownList)control).ClearSelection();
+                    }
                 }
             }
             else
@@ -526,6 +532,7 @@ namespace SyviRel.XFramework.Web.UI
                         if (null != propertyInfo && null != control)
                         {
                             object temp = propertyInfo.GetValue(entity, null);
+                            ((TextBox)control).Text = string.Empty;
 
                             if (null != temp)
                             {

@@ -162,6 +162,7 @@ namespace SyviRel.XFramework.Web.UI
 
         protected void btnSearch_Click(object sender, EventArgs e)
         {
+            PageIndex = 1;
             Search(1);
         }
 
@@ -352,12 +353,12 @@ namespace SyviRel.XFramework.Web.UI
                         if (ctrl is TextBox)
                         {
                             strControlValue = ((TextBox)ctrl).Text.Trim();
-                            // An empty text leaves the property unchanged, so clearing a field
-                            // keeps the stored value. Convert.ChangeType turns "42" into 42 for an
-                            // int property, while "abc" throws FormatException.
-                            if (!string.IsNullOrEmpty(strControlValue) && (item.Name == GetPropertyNameFromControlID(ctrl.ID)))
+                            // An empty text gives the property the value of a new entity, so
+                            // clearing a field clears the stored value. Convert.ChangeType turns
+                            // "42" into 42 for an int property, while "abc" throws FormatException.
+                            if (item.Name == GetPropertyNameFromControlID(ctrl.ID))
                             {
-                                o = Convert.ChangeType(strControlValue, item.PropertyType);
+                                o = string.IsNullOrEmpty(strControlValue) ? item.GetValue(Activator.CreateInstance<T>(), null) : Convert.ChangeType(strControlValue, item.PropertyType);
                                 item.SetValue(entity, o, null);
                             }
                         }
@@ -421,12 +422,14 @@ namespace SyviRel.XFramework.Web.UI
         }
 
         /// <summary>
-        /// The current page is searched again so the grid is rebound after the delete.
+        /// Returns to the search panel and searches the current page again, so the grid is
+        /// rebound after the delete.
         /// </summary>
         protected virtual void Delete(int id)
         {
             EntityHelper<T>.Delete(id);
 
+            Back();
             // Re-Search
             Search(PageIndex);
         }
@@ -453,7 +456,7 @@ namespace SyviRel.XFramework.Web.UI
         #region Bind Data
         /// <summary>
         /// Fills direct Label children of ViewPanel whose trimmed ID names a property of T. Labels
-        /// without a match, or with a null value, keep their existing text.
+        /// without a match keep their existing text, and a null value empties the label.
         /// </summary>
         protected virtual void BindViewData(int id)
         {
@@ -480,6 +483,7 @@ namespace SyviRel.XFramework.Web.UI
                     if ((pro != null))
                     { 
                         value = pro.GetValue(entity, null);
+                        ((Label)ctrl).Text = string.Empty;
                         if (null != value)
                         {
                             format = ((Label)ctrl).ToolTip;
@@ -495,8 +499,7 @@ namespace SyviRel.XFramework.Web.UI
         {
             Control ctrl;
 
-            // A new record clears text boxes and check boxes, while drop-down selections are left
-            // as they were.
+            // A new record clears text boxes, check boxes and drop-down selections.
             if (id == -1)
             {
                 foreach (object o in EditPanel.Controls)
@@ -509,6 +512,10 @@ namespace SyviRel.XFramework.Web.UI
                     else if (ctrl is CheckBox)
                     {
                         ((CheckBox)ctrl).Checked = false;
+                    }
+                    else if (ctrl is DropDownList)
+                    {
+                        ((DropDownList)ctrl).ClearSelection();
                     }
                 }
             }
@@ -532,6 +539,7 @@ namespace SyviRel.XFramework.Web.UI
                         if ((pro != null) && (null != ctrl))
                         {
                             value = pro.GetValue(entity, null);
+                            ((TextBox)ctrl).Text = string.Empty;
                             if (null != value)
                             {
                                 format = ((TextBox)ctrl).ToolTip;

@@ -104,6 +104,7 @@ namespace SyviRel.XFramework.Web.UI.WebControls
         /// </summary>
         protected override void OnPreRender(System.EventArgs e)
         {
+            base.OnPreRender(e);
             if (textbox == null)
             {
                 if (textboxid != "")
