@@ -35,6 +35,25 @@ namespace SyviRel.Tests
             Assert.Equal("<p>a</p>", stored.Content);
         }
 
+        /// <summary>An entity of core_HtmlText with a float property that the table does not have.</summary>
+        public class RatedText
+        {
+            public static string TableName = "core_HtmlText";
+            public static string IdName = "Id";
+
+            public int Id { get; set; } = MagicValue.IdNull;
+            public string Title { get; set; }
+            public float Rating { get; set; } = MagicValue.FloatNull;
+        }
+
+        [Fact]
+        public void SaveLeavesOutAFloatThatHoldsTheNullMarker()
+        {
+            int id = EntityHelper<RatedText>.Save(new RatedText { Title = "Unrated" }).Id;
+
+            Assert.Equal("Unrated", EntityHelper<HtmlTextEntity>.Select(id).Title);
+        }
+
         [Fact]
         public void DeleteRemovesTheRowThatIsExistFinds()
         {

@@ -172,20 +172,20 @@ namespace SqlServerStandIn
                 : Encoding.Unicode.GetString(r.ReadBytes(nameLength * 2));
             r.ReadUInt16();
             List<Argument> arguments = new List<Argument>();
-            while (r.BaseStream.Position < r.BaseStream.Length)
-            {
-                Argument argument = new Argument();
-                argument.Name = Encoding.Unicode.GetString(r.ReadBytes(r.ReadByte() * 2)).TrimStart('@');
-                byte status = r.ReadByte();
-                argument.Output = (status & 1) != 0;
-                argument.IsDefault = (status & 2) != 0;
-                argument.Value = ReadValue(r);
-                arguments.Add(argument);
-            }
-
             doneToken = DoneInProc;
             try
             {
+                while (r.BaseStream.Position < r.BaseStream.Length)
+                {
+                    Argument argument = new Argument();
+                    argument.Name = Encoding.Unicode.GetString(r.ReadBytes(r.ReadByte() * 2)).TrimStart('@');
+                    byte status = r.ReadByte();
+                    argument.Output = (status & 1) != 0;
+                    argument.IsDefault = (status & 2) != 0;
+                    argument.Value = ReadValue(r);
+                    arguments.Add(argument);
+                }
+
                 lock (engine)
                 {
                     engine.Call(name, arguments, this);

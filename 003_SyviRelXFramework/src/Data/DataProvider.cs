@@ -8,6 +8,7 @@ namespace SyviRel.XFramework.Data
     {
         private static DataProvider _provider = null;
         private static bool _isCreated = false;
+        private static readonly object _lock = new object();
 
         protected DataProvider()
         {
@@ -16,10 +17,13 @@ namespace SyviRel.XFramework.Data
 
         public static DataProvider Instance()
         {
-            if (false == _isCreated) 
+            lock (_lock)
             {
-                _provider = CreateProvider();
-                _isCreated = true;
+                if (false == _isCreated)
+                {
+                    _provider = CreateProvider();
+                    _isCreated = true;
+                }
             }
             return _provider;
         }

@@ -80,9 +80,15 @@ namespace SyviRel.XFramework.Data
             CriteriaCollection parameters = new CriteriaCollection();
             parameters.Add("@" + idName, id);
             System.Data.IDataReader dataReader = DataProvider.Instance().ExecuteReader(spName, parameters);
-            if (dataReader.Read())
-                entity = DataReaderToEntity(dataReader);
-            dataReader.Close();
+            try
+            {
+                if (dataReader.Read())
+                    entity = DataReaderToEntity(dataReader);
+            }
+            finally
+            {
+                dataReader.Close();
+            }
             return entity;
         }
 
@@ -183,11 +189,17 @@ namespace SyviRel.XFramework.Data
                 parameters.Add(new Criteria("@TotalRecord", DbType.Int32, 10, ParameterDirection.Output));
             List<T> list = new List<T>();
             System.Data.IDataReader dataReader = DataProvider.Instance().ExecuteReader(spName, parameters);
-            while (dataReader.Read())
+            try
             {
-                list.Add(DataReaderToEntity(dataReader));
+                while (dataReader.Read())
+                {
+                    list.Add(DataReaderToEntity(dataReader));
+                }
             }
-            dataReader.Close();
+            finally
+            {
+                dataReader.Close();
+            }
             return list;
         }
 
@@ -377,7 +389,7 @@ namespace SyviRel.XFramework.Data
                     if ((Decimal)property.GetValue(entity, null) == MagicValue.DecimalNull)
                         bRet = true;
                     break;
-                case "System.Float":
+                case "System.Single":
                     if ((Single) property.GetValue(entity, null) == MagicValue.FloatNull)
                         bRet = true;
                     break;

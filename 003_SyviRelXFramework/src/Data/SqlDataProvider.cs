@@ -32,7 +32,7 @@ namespace SyviRel.XFramework.Data
 				SqlCommand command = new SqlCommand(commandText, connection);
 				command.CommandType = commandType;
 
-				if (commandType == CommandType.StoredProcedure)
+				if (commandType == CommandType.StoredProcedure || commandType == CommandType.Text)
 				{
 					if (parameters != null && parameters.Count > 0)
 					{
@@ -79,7 +79,7 @@ namespace SyviRel.XFramework.Data
 				SqlCommand command = new SqlCommand(commandText, connection);
 				command.CommandType = commandType;
 
-				if (commandType == CommandType.StoredProcedure)
+				if (commandType == CommandType.StoredProcedure || commandType == CommandType.Text)
 				{
 					if (parameters != null && parameters.Count > 0)
 					{
@@ -129,7 +129,7 @@ namespace SyviRel.XFramework.Data
 				SqlCommand command = new SqlCommand(commandText, connection);
 				command.CommandType = commandType;
 
-				if (commandType == CommandType.StoredProcedure)
+				if (commandType == CommandType.StoredProcedure || commandType == CommandType.Text)
 				{
 					if (parameters != null && parameters.Count > 0)
 					{
@@ -186,9 +186,9 @@ namespace SyviRel.XFramework.Data
 				SqlCommand command = new SqlCommand(commandText, connection);
 				command.CommandType = commandType;
 
-				if (commandType == CommandType.StoredProcedure)
+				if (commandType == CommandType.StoredProcedure || commandType == CommandType.Text)
 				{
-					command.CommandType = CommandType.StoredProcedure;
+					command.CommandType = commandType;
 					if (parameters != null && parameters.Count > 0)
 					{
 						foreach (Criteria criteria in parameters)
@@ -206,9 +206,9 @@ namespace SyviRel.XFramework.Data
 			SqlConnection connection = new SqlConnection(_connectionString);
 			SqlCommand command = new SqlCommand(commandText, connection);
 
-			if (commandType == CommandType.StoredProcedure)
+			if (commandType == CommandType.StoredProcedure || commandType == CommandType.Text)
 			{
-				command.CommandType = CommandType.StoredProcedure;
+				command.CommandType = commandType;
 				if (parameters != null && parameters.Count > 0)
 				{
 					foreach (Criteria criteria in parameters)
@@ -216,8 +216,17 @@ namespace SyviRel.XFramework.Data
 				}
 			}
 
-			connection.Open();
-			SqlDataReader reader = command.ExecuteReader(CommandBehavior.CloseConnection);
+			SqlDataReader reader;
+			try
+			{
+				connection.Open();
+				reader = command.ExecuteReader(CommandBehavior.CloseConnection);
+			}
+			catch
+			{
+				connection.Close();
+				throw;
+			}
 
 			return reader;
 		}
@@ -243,7 +252,7 @@ namespace SyviRel.XFramework.Data
 					sqlType = SqlDbType.Decimal;
 					break;
 				case DbType.Byte:
-					sqlType = SqlDbType.Char;
+					sqlType = SqlDbType.TinyInt;
 					break;
 				case DbType.String:
 					sqlType = SqlDbType.NVarChar;
