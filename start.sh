@@ -6,7 +6,7 @@ set -euo pipefail
 cd "$(dirname "$0")"
 PATH=$PATH:/usr/sbin
 PORT=${PORT:-8080}
-SITE=$PWD/002_SyviRelIfNukeWeb/Site
+SITE=$PWD/SyviRel.IfNuke.Web/Site
 DB_PORT=$(sed -n 's/.*Data Source=127\.0\.0\.1,\([0-9]*\).*/\1/p' "$SITE/web.config")
 RUN=$(mktemp -d)
 
@@ -21,7 +21,7 @@ stop() {
 }
 trap stop EXIT INT TERM
 
-dotnet stubs/SqlServerStandIn/bin/SqlServerStandIn.dll "$DB_PORT" 001_SyviRelIfNukeData/Schema.sql &
+dotnet stubs/SqlServerStandIn/bin/SqlServerStandIn.dll "$DB_PORT" SyviRel.IfNuke.Data/Schema.sql &
 fastcgi-mono-server4 /applications=/:"$SITE" /socket=tcp:127.0.0.1:$((PORT + 1)) &
 
 cat > "$RUN/nginx.conf" <<CONF

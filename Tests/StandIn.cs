@@ -26,7 +26,7 @@ namespace SyviRel.Tests
             int port = int.Parse(new SqlConnectionStringBuilder(ConnectionString).DataSource.Split(',')[1]);
 
             process = Process.Start(new ProcessStartInfo("dotnet",
-                "stubs/SqlServerStandIn/bin/SqlServerStandIn.dll " + port + " 001_SyviRelIfNukeData/Schema.sql")
+                "stubs/SqlServerStandIn/bin/SqlServerStandIn.dll " + port + " SyviRel.IfNuke.Data/Schema.sql")
             { WorkingDirectory = Root, UseShellExecute = false });
             for (int i = 0; ; i++)
             {
