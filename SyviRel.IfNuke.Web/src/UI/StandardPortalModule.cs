@@ -239,11 +239,11 @@ namespace SyviRel.IfNuke.Web.UI
                 entity = EntityHelper<T>.Select(id);
             }
 
-            PropertyInfo[] info = entity.GetType().GetProperties();
+            PropertyInfo[] properties = entity.GetType().GetProperties();
 
-            foreach (PropertyInfo info1 in info)
+            foreach (PropertyInfo property in properties)
             {
-                if (info1.Name == "IdName" || info1.Name == "TableName" || info1.Name == "Id") { continue; }
+                if (property.Name == "IdName" || property.Name == "TableName" || property.Name == "Id") { continue; }
 
                 object value = null;
                 string text = string.Empty;
@@ -252,28 +252,28 @@ namespace SyviRel.IfNuke.Web.UI
                     if (c is TextBox)
                     {
                         text = ((TextBox)c).Text.Trim();
-                        if (info1.Name == GetPropertyNameFromControlID(c.ID))
+                        if (property.Name == GetPropertyNameFromControlID(c.ID))
                         {
                             // an empty text box clears the property to the value of a new entity
-                            value = string.IsNullOrEmpty(text) ? info1.GetValue(Activator.CreateInstance<T>(), null) : Convert.ChangeType(text, info1.PropertyType);
-                            info1.SetValue(entity, value, null);
+                            value = string.IsNullOrEmpty(text) ? property.GetValue(Activator.CreateInstance<T>(), null) : Convert.ChangeType(text, property.PropertyType);
+                            property.SetValue(entity, value, null);
                         }
                     }
                     else if (c is DropDownList)
                     {
                         text = ((DropDownList)c).SelectedValue;
-                        if (string.IsNullOrEmpty(text) == false && info1.Name == GetPropertyNameFromControlID(c.ID))
+                        if (string.IsNullOrEmpty(text) == false && property.Name == GetPropertyNameFromControlID(c.ID))
                         {
-                            value = Convert.ChangeType(text, info1.PropertyType);
-                            info1.SetValue(entity, value, null);
+                            value = Convert.ChangeType(text, property.PropertyType);
+                            property.SetValue(entity, value, null);
                         }
                     }
                     else if (c is CheckBox)
                     {
-                        if (info1.Name == GetPropertyNameFromControlID(c.ID))
+                        if (property.Name == GetPropertyNameFromControlID(c.ID))
                         {
-                            value = Convert.ChangeType(((CheckBox)c).Checked, info1.PropertyType);
-                            info1.SetValue(entity, value, null);
+                            value = Convert.ChangeType(((CheckBox)c).Checked, property.PropertyType);
+                            property.SetValue(entity, value, null);
                         }
                     }
                 }

@@ -260,7 +260,7 @@ namespace SyviRel.XFramework.Web.UI
         /// </summary>
         protected virtual CriteriaCollection AddSearchCondition()
         {
-            string vaule = string.Empty;
+            string value = string.Empty;
             CriteriaCollection criterias = new CriteriaCollection();
 
             // 将查询面板中的控件值添加到Criteria列表
@@ -269,27 +269,27 @@ namespace SyviRel.XFramework.Web.UI
                 // 控件为TextBox的场合
                 if (control is TextBox)
                 {
-                    vaule = ((TextBox)control).Text.Trim();
+                    value = ((TextBox)control).Text.Trim();
 
-                    if (!String.IsNullOrEmpty(vaule))
+                    if (!String.IsNullOrEmpty(value))
                     {
                         // 将Textbox的值添加到Criteria列表
                         criterias.Add(
                             "@" + this.GetPropertyNameFromControlID(control.ID),
-                            vaule);
+                            value);
                     }
                 }
                 // 控件DropDownList的场合
                 else if (control is DropDownList)
                 {
-                    vaule = ((DropDownList)control).SelectedValue;
+                    value = ((DropDownList)control).SelectedValue;
 
-                    if (!String.IsNullOrEmpty(vaule))
+                    if (!String.IsNullOrEmpty(value))
                     {
                         // 将DropDownList的值添加到Criteria列表
                         criterias.Add(
                             "@" + this.GetPropertyNameFromControlID(control.ID),
-                            vaule);
+                            value);
                     }
                 }
             }
@@ -443,13 +443,13 @@ namespace SyviRel.XFramework.Web.UI
             string idName = typeof(T).GetField("IdName").GetValue(null).ToString();
 
             // 得到Id属性信息并得到id值
-            int valueNum = (int)entity.GetType().GetProperty(idName).GetValue(entity, null);
+            int newId = (int)entity.GetType().GetProperty(idName).GetValue(entity, null);
 
             this.Back();
 
             this.Search(this.PageIndex);
 
-            return valueNum;
+            return newId;
         }
 
         /// <summary>

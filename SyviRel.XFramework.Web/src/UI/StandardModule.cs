@@ -471,7 +471,7 @@ namespace SyviRel.XFramework.Web.UI
 
             entity = EntityHelper<T>.Select(id);
 
-            System.Reflection.PropertyInfo pro;
+            System.Reflection.PropertyInfo property;
             object value = null;
             string format = string.Empty;
 
@@ -479,10 +479,10 @@ namespace SyviRel.XFramework.Web.UI
             {
                 if (ctrl is Label)
                 {
-                    pro = typeof(T).GetProperty(GetPropertyNameFromControlID(ctrl.ID));
-                    if ((pro != null))
+                    property = typeof(T).GetProperty(GetPropertyNameFromControlID(ctrl.ID));
+                    if ((property != null))
                     { 
-                        value = pro.GetValue(entity, null);
+                        value = property.GetValue(entity, null);
                         ((Label)ctrl).Text = string.Empty;
                         if (null != value)
                         {
@@ -526,7 +526,7 @@ namespace SyviRel.XFramework.Web.UI
 
                 entity = EntityHelper<T>.Select(id);
 
-                System.Reflection.PropertyInfo pro;
+                System.Reflection.PropertyInfo property;
                 object value = null;
                 string format = string.Empty;
 
@@ -535,10 +535,10 @@ namespace SyviRel.XFramework.Web.UI
                     ctrl = (Control)o;
                     if (ctrl is TextBox)
                     {
-                        pro = typeof(T).GetProperty(GetPropertyNameFromControlID(ctrl.ID));
-                        if ((pro != null) && (null != ctrl))
+                        property = typeof(T).GetProperty(GetPropertyNameFromControlID(ctrl.ID));
+                        if ((property != null) && (null != ctrl))
                         {
-                            value = pro.GetValue(entity, null);
+                            value = property.GetValue(entity, null);
                             ((TextBox)ctrl).Text = string.Empty;
                             if (null != value)
                             {
@@ -549,10 +549,10 @@ namespace SyviRel.XFramework.Web.UI
                     }
                     else if (ctrl is DropDownList)
                     {
-                        pro = typeof(T).GetProperty(GetPropertyNameFromControlID(ctrl.ID));
-                        if ((pro != null) && (null != ctrl))
+                        property = typeof(T).GetProperty(GetPropertyNameFromControlID(ctrl.ID));
+                        if ((property != null) && (null != ctrl))
                         {
-                            value = pro.GetValue(entity, null);
+                            value = property.GetValue(entity, null);
                             // A value missing from the list makes SelectedValue throw
                             // ArgumentOutOfRangeException.
                             if (null != value)
@@ -563,10 +563,10 @@ namespace SyviRel.XFramework.Web.UI
                     }
                     else if (ctrl is CheckBox)
                     {
-                        pro = typeof(T).GetProperty(GetPropertyNameFromControlID(ctrl.ID));
-                        if ((pro != null) && (null != ctrl))
+                        property = typeof(T).GetProperty(GetPropertyNameFromControlID(ctrl.ID));
+                        if ((property != null) && (null != ctrl))
                         {
-                            value = pro.GetValue(entity, null);
+                            value = property.GetValue(entity, null);
                             // The unboxing cast needs a bool property; any other type throws
                             // InvalidCastException.
                             if (null != value)

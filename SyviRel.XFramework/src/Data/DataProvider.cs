@@ -255,9 +255,9 @@ namespace SyviRel.XFramework.Data
         private static DataProvider CreateProvider()
         {    
              //通过配置文件读取本程序集
-            Assembly thisExe = System.Reflection.Assembly.GetExecutingAssembly();
+            Assembly thisAssembly = System.Reflection.Assembly.GetExecutingAssembly();
             string providerName = Config.GetDataProviderName();
-            return (DataProvider) thisExe.CreateInstance(providerName);//动态创建   
+            return (DataProvider) thisAssembly.CreateInstance(providerName);//动态创建   
         } 
     }
 }

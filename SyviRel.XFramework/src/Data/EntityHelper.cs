@@ -241,8 +241,8 @@ namespace SyviRel.XFramework.Data
         public static T DataRowToEntity(DataRow dataRow)
         {
             T entity = (T) Activator.CreateInstance(typeof(T));
-            PropertyInfo[] propertys = entity.GetType().GetProperties();
-            foreach (PropertyInfo property in propertys)
+            PropertyInfo[] properties = entity.GetType().GetProperties();
+            foreach (PropertyInfo property in properties)
             {
                 if (!dataRow.Table.Columns.Contains(property.Name))
                     continue;
@@ -260,8 +260,8 @@ namespace SyviRel.XFramework.Data
         public static T DataReaderToEntity(IDataRecord dataRecord)
         {
             T entity = (T) Activator.CreateInstance(typeof(T));
-            PropertyInfo[] propertys = entity.GetType().GetProperties();
-            foreach (PropertyInfo property in propertys)
+            PropertyInfo[] properties = entity.GetType().GetProperties();
+            foreach (PropertyInfo property in properties)
             {
                 int index = 0;
                 try
@@ -337,8 +337,8 @@ namespace SyviRel.XFramework.Data
 
         private static void FillSaveParameters(CriteriaCollection parameters, T entity)
         {
-            PropertyInfo[] propertys = entity.GetType().GetProperties();
-            foreach (PropertyInfo property in propertys)
+            PropertyInfo[] properties = entity.GetType().GetProperties();
+            foreach (PropertyInfo property in properties)
             {
                 if (IsNotDataAttribute(property))
                     continue;
