@@ -143,23 +143,19 @@ namespace SyviRel.IfNuke.Web.UI
 
         private void InjectModule(Control pane, TabModule tabModule)
         {
-            PageBase bPage = (PageBase)Page;
-
-            PortalModuleBase pmb = null;
             UserControl container = LoadContainer(tabModule);
             container.ID = "container_" + tabModule.Id.ToString();
 
             Control header = container.FindControl("HeaderPane");
             if (null != header)
             {
-                bool isHide = !(PortalSecurity.IsPortalAdmin() && PortalSecurity.IsEditMode()) || PortalSecurity.IsAdminControl();
                 header.Controls.Add(new LiteralControl(tabModule.Title));
             }
 
             Control content = container.FindControl("ContentPane");
             if (null != content)
             {
-                pmb = AddModuleContentToContainer(content, tabModule);
+                AddModuleContentToContainer(content, tabModule);
             }
 
             pane.Controls.Add(container);

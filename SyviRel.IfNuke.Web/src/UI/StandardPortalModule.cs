@@ -187,8 +187,7 @@ namespace SyviRel.IfNuke.Web.UI
             coll.Add("@PageIndex", pageIndex);
             coll.Add("@PageSize", PageSize);
 
-            T entity = Activator.CreateInstance<T>();
-            SearchList.DataKeyNames = new string[] { entity.GetType().GetField("IdName").GetValue(null).ToString() };
+            SearchList.DataKeyNames = new string[] { typeof(T).GetField("IdName").GetValue(null).ToString() };
             SearchList.DataSource = EntityHelper<T>.SelectDataTable(coll);
             SearchList.DataBind();
 
@@ -322,9 +321,7 @@ namespace SyviRel.IfNuke.Web.UI
         {
             if (id == -1) { return; }
 
-            T entity = Activator.CreateInstance<T>();
-            string idName = entity.GetType().GetField("IdName").GetValue(null).ToString();
-            entity = EntityHelper<T>.Select(id);
+            T entity = EntityHelper<T>.Select(id);
 
             foreach (Control c in ViewPanel.Controls)
             {
@@ -338,7 +335,6 @@ namespace SyviRel.IfNuke.Web.UI
                         ((Label)c).Text = string.Empty;
                         if (null != objValue)
                         {
-                            string id1 = ((Label)c).ToolTip;
                             ((Label)c).Text = objValue.ToString();
                         }
                     }
@@ -351,9 +347,8 @@ namespace SyviRel.IfNuke.Web.UI
             if (id == -1)
             {
                 //Init all controls to empty
-                foreach (object o in EditPanel.Controls)
+                foreach (Control c in EditPanel.Controls)
                 {
-                    Control c = (Control)o;
                     if (c is TextBox)
                     {
                         ((TextBox)c).Text = string.Empty;
@@ -371,13 +366,10 @@ namespace SyviRel.IfNuke.Web.UI
                 return;
             }
 
-            T entity = Activator.CreateInstance<T>();
-            string idName = entity.GetType().GetField("IdName").GetValue(null).ToString();
-            entity = EntityHelper<T>.Select(id);
+            T entity = EntityHelper<T>.Select(id);
 
-            foreach (object o in EditPanel.Controls)
+            foreach (Control c in EditPanel.Controls)
             {
-                Control c = (Control)o;
                 if (c is TextBox)
                 {
                     PropertyInfo propInfo = typeof(T).GetProperty(GetPropertyNameFromControlID(c.ID));
@@ -388,7 +380,6 @@ namespace SyviRel.IfNuke.Web.UI
                         ((TextBox)c).Text = string.Empty;
                         if (null != objValue)
                         {
-                            string id1 = ((TextBox)c).ToolTip;
                             ((TextBox)c).Text = objValue.ToString();
                         }
                     }

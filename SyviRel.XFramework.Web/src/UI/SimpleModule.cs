@@ -311,11 +311,9 @@ namespace SyviRel.XFramework.Web.UI
             // 将每页记录数传给数据库
             criterias.Add("@PageSize", this.PageSize);
 
-            T entity = Activator.CreateInstance<T>();
-
             // 设置主键列名
             this.SearchList.DataKeyNames = new string[] {
-                entity.GetType().GetField("IdName").GetValue(null).ToString()
+                typeof(T).GetField("IdName").GetValue(null).ToString()
                 };
 
             // 设置查询结果为数据源
@@ -514,11 +512,7 @@ namespace SyviRel.XFramework.Web.UI
             }
             else
             {
-                T entity = Activator.CreateInstance<T>();
-
-                string strIDName = entity.GetType().GetField("IdName").GetValue(null).ToString();
-
-                entity = EntityHelper<T>.Select(id);
+                T entity = EntityHelper<T>.Select(id);
 
                 // 控件的场合
                 foreach (Control control in this.EditPanel.Controls)
@@ -536,7 +530,6 @@ namespace SyviRel.XFramework.Web.UI
 
                             if (null != temp)
                             {
-                                string tempToolTip = ((TextBox)control).ToolTip;
                                 ((TextBox)control).Text = temp.ToString();
                             }
                         }

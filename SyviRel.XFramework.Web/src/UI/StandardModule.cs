@@ -236,7 +236,7 @@ namespace SyviRel.XFramework.Web.UI
                 // Dropdown list
                 else if (ctrl is DropDownList)
                 {
-                    strControlValue = ((DropDownList)ctrl).SelectedValue.ToString();
+                    strControlValue = ((DropDownList)ctrl).SelectedValue;
                     if (!string.IsNullOrEmpty(strControlValue))
                     {
                         criteriaCollection.Add("@" + GetPropertyNameFromControlID(ctrl.ID), strControlValue);
@@ -256,10 +256,9 @@ namespace SyviRel.XFramework.Web.UI
             criteriaCollection.Add("@PageSize", PageSize);
 
             // DataKeyNames
-            T entity = Activator.CreateInstance<T>();
             // The key column name comes from the static IdName field of T. If that field is
             // missing, GetField returns null and this line throws NullReferenceException.
-            SearchList.DataKeyNames = new string[] { entity.GetType().GetField("IdName").GetValue(null).ToString() };
+            SearchList.DataKeyNames = new string[] { typeof(T).GetField("IdName").GetValue(null).ToString() };
 
             //Fetch data and store the data into DataSource 
             SearchList.DataSource = EntityHelper<T>.SelectDataSet(criteriaCollection);
@@ -466,14 +465,10 @@ namespace SyviRel.XFramework.Web.UI
             }
 
             #region Display Data to Data Module
-            T entity = Activator.CreateInstance<T>();
-            string idName = entity.GetType().GetField("IdName").GetValue(null).ToString();
-
-            entity = EntityHelper<T>.Select(id);
+            T entity = EntityHelper<T>.Select(id);
 
             System.Reflection.PropertyInfo property;
             object value = null;
-            string format = string.Empty;
 
             foreach (Control ctrl in ViewPanel.Controls)
             {
@@ -486,7 +481,6 @@ namespace SyviRel.XFramework.Web.UI
                         ((Label)ctrl).Text = string.Empty;
                         if (null != value)
                         {
-                            format = ((Label)ctrl).ToolTip;
                             ((Label)ctrl).Text = value.ToString();
                         }
                     }
@@ -497,14 +491,11 @@ namespace SyviRel.XFramework.Web.UI
 
         protected virtual void BindEditData(int id)
         {
-            Control ctrl;
-
             // A new record clears text boxes, check boxes and drop-down selections.
             if (id == -1)
             {
-                foreach (object o in EditPanel.Controls)
+                foreach (Control ctrl in EditPanel.Controls)
                 {
-                    ctrl = (Control)o;
                     if (ctrl is TextBox)
                     {
                         ((TextBox)ctrl).Text = string.Empty;
@@ -521,18 +512,13 @@ namespace SyviRel.XFramework.Web.UI
             }
             else
             {
-                T entity = Activator.CreateInstance<T>();
-                string idName = entity.GetType().GetField("IdName").GetValue(null).ToString();
-
-                entity = EntityHelper<T>.Select(id);
+                T entity = EntityHelper<T>.Select(id);
 
                 System.Reflection.PropertyInfo property;
                 object value = null;
-                string format = string.Empty;
 
-                foreach (object o in EditPanel.Controls)
+                foreach (Control ctrl in EditPanel.Controls)
                 {
-                    ctrl = (Control)o;
                     if (ctrl is TextBox)
                     {
                         property = typeof(T).GetProperty(GetPropertyNameFromControlID(ctrl.ID));
@@ -542,7 +528,6 @@ namespace SyviRel.XFramework.Web.UI
                             ((TextBox)ctrl).Text = string.Empty;
                             if (null != value)
                             {
-                                format = ((TextBox)ctrl).ToolTip;
                                 ((TextBox)ctrl).Text = value.ToString();
                             }
                         }

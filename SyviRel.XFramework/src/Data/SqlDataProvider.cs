@@ -188,7 +188,6 @@ namespace SyviRel.XFramework.Data
 
 				if (commandType == CommandType.StoredProcedure || commandType == CommandType.Text)
 				{
-					command.CommandType = commandType;
 					if (parameters != null && parameters.Count > 0)
 					{
 						foreach (Criteria criteria in parameters)

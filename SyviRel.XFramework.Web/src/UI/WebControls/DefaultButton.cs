@@ -199,8 +199,7 @@ namespace SyviRel.XFramework.Web.UI.WebControls
                     }
                 }
             }
-            System.ComponentModel.TypeConverter.StandardValuesCollection controls = new System.ComponentModel.TypeConverter.StandardValuesCollection(controlIDs);
-            return controls;
+            return new System.ComponentModel.TypeConverter.StandardValuesCollection(controlIDs);
         }
 
         public override bool GetStandardValuesExclusive(ITypeDescriptorContext context)
@@ -247,8 +246,7 @@ namespace SyviRel.XFramework.Web.UI.WebControls
                     }
                 }
             }
-            System.ComponentModel.TypeConverter.StandardValuesCollection controls = new System.ComponentModel.TypeConverter.StandardValuesCollection(controlIDs);
-            return controls;
+            return new System.ComponentModel.TypeConverter.StandardValuesCollection(controlIDs);
         }
 
         public override bool GetStandardValuesExclusive(ITypeDescriptorContext context)
@@ -291,8 +289,7 @@ namespace SyviRel.XFramework.Web.UI.WebControls
                     }
                 }
             }
-            System.ComponentModel.TypeConverter.StandardValuesCollection controls = new System.ComponentModel.TypeConverter.StandardValuesCollection(controlIDs);
-            return controls;
+            return new System.ComponentModel.TypeConverter.StandardValuesCollection(controlIDs);
         }
 
         public override bool GetStandardValuesExclusive(ITypeDescriptorContext context)
