@@ -26,9 +26,9 @@ namespace SyviRel.XFramework.Web
             // The All item's value "-1" is not empty. A search panel read by StandardModule
             // therefore still sends it as a criterion.
             dropDownList.Items.Clear();
-            dropDownList.Items.Insert(0, new ListItem("All", "-1"));
-            dropDownList.Items.Insert(1, new ListItem("Yes", "1"));
-            dropDownList.Items.Insert(2, new ListItem("No", "0"));
+            dropDownList.Items.Insert(0, new ListItem(Constants.All, "-1"));
+            dropDownList.Items.Insert(1, new ListItem(Constants.Yes, "1"));
+            dropDownList.Items.Insert(2, new ListItem(Constants.No, "0"));
             dropDownList.AutoPostBack = false;
         }
 
@@ -189,7 +189,7 @@ namespace SyviRel.XFramework.Web
                         }
                         else
                         {
-                            rtnString = ((DateTime)o).ToString("yyyy-MM-dd HH:mm:ss");
+                            rtnString = ((DateTime)o).ToString(Constants.DefaultDateTimeFormat);
                         }
                     }
                     catch
@@ -207,7 +207,7 @@ namespace SyviRel.XFramework.Web
                         else
                         {
                             // Same as the datetime case, but without the time part.
-                            rtnString = ((DateTime)o).ToString("yyyy-MM-dd");
+                            rtnString = ((DateTime)o).ToString(Constants.DefaultDateFormat);
                         }
                     }
                     catch

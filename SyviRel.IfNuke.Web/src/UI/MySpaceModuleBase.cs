@@ -8,6 +8,7 @@ using System.Web.UI.HtmlControls;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Security.Cryptography;
+using SyviRel.XFramework;
 
 namespace SyviRel.IfNuke.Web.UI
 {
@@ -19,7 +20,7 @@ namespace SyviRel.IfNuke.Web.UI
             get
             {
                 object obj = ViewState["CategoryId"];
-                return obj == null ? -1 : (int)obj;
+                return obj == null ? MagicValue.IdNull : (int)obj;
             }
             set { ViewState["CategoryId"] = value; }
         }
@@ -29,7 +30,7 @@ namespace SyviRel.IfNuke.Web.UI
             get
             {
                 object obj = ViewState["ArticleId"];
-                return obj == null ? -1 : (int)obj;
+                return obj == null ? MagicValue.IdNull : (int)obj;
             }
             set { ViewState["ArticleId"] = value; }
         }
@@ -39,7 +40,7 @@ namespace SyviRel.IfNuke.Web.UI
             get
             {
                 object obj = ViewState["AlbumId"];
-                return obj == null ? -1 : (int)obj;
+                return obj == null ? MagicValue.IdNull : (int)obj;
             }
             set { ViewState["AlbumId"] = value; }
         }
@@ -49,7 +50,7 @@ namespace SyviRel.IfNuke.Web.UI
             get
             {
                 object obj = ViewState["PhotoId"];
-                return obj == null ? -1 : (int)obj;
+                return obj == null ? MagicValue.IdNull : (int)obj;
             }
             set { ViewState["PhotoId"] = value; }
         }

@@ -113,7 +113,7 @@ namespace SyviRel.IfNuke.Web.UI
 
         protected void btnAdd_Click(object sender, EventArgs e)
         {
-            CurrentId = -1;
+            CurrentId = MagicValue.IdNull;
             Edit(CurrentId);
         }
 
@@ -233,7 +233,7 @@ namespace SyviRel.IfNuke.Web.UI
         protected virtual int Save(int id)
         {
             T entity = Activator.CreateInstance<T>();
-            if (id != -1)
+            if (id != MagicValue.IdNull)
             {
                 entity = EntityHelper<T>.Select(id);
             }
@@ -284,14 +284,14 @@ namespace SyviRel.IfNuke.Web.UI
 
             string idName = typeof(T).GetField("IdName").GetValue(null).ToString();
             int newId = (int)entity.GetType().GetProperty(idName).GetValue(entity, null);
-            if (newId != -1) { View(newId); }
+            if (newId != MagicValue.IdNull) { View(newId); }
 
             return newId;
         }
 
         protected virtual void Cancel(int id)
         {
-            if (id == -1) { Back(); }
+            if (id == MagicValue.IdNull) { Back(); }
             else { View(id); }
         }
 
@@ -305,7 +305,7 @@ namespace SyviRel.IfNuke.Web.UI
 
         protected void Back()
         {
-            CurrentId = -1;
+            CurrentId = MagicValue.IdNull;
 
             SearchPanel.Visible = true;
             SearchUpdatePanel.Update();
@@ -319,7 +319,7 @@ namespace SyviRel.IfNuke.Web.UI
 
         protected virtual void BindViewData(int id)
         {
-            if (id == -1) { return; }
+            if (id == MagicValue.IdNull) { return; }
 
             T entity = EntityHelper<T>.Select(id);
 
@@ -344,7 +344,7 @@ namespace SyviRel.IfNuke.Web.UI
 
         protected virtual void BindEditData(int id)
         {
-            if (id == -1)
+            if (id == MagicValue.IdNull)
             {
                 //Init all controls to empty
                 foreach (Control c in EditPanel.Controls)

@@ -15,7 +15,7 @@ namespace SyviRel.XFramework.Web.UI
             get
             {
                 object obj = ViewState[Constants.CurrentId];
-                return obj == null ? -1 : (int)obj;
+                return obj == null ? MagicValue.IdNull : (int)obj;
             }
             set { ViewState[Constants.CurrentId] = value; }
         }

@@ -168,7 +168,7 @@ namespace SyviRel.XFramework.Web.UI
             if (this.SearchList == null)
                 return;
 
-            CurrentId = -1;
+            CurrentId = MagicValue.IdNull;
 
             int id = Convert.ToInt32(this.SearchList.DataKeys[e.RowIndex].Value);
 
@@ -193,8 +193,8 @@ namespace SyviRel.XFramework.Web.UI
         /// </summary>        
         protected void btnAdd_Click(object sender, EventArgs e)
         {
-            this.CurrentId = -1;
-            this.Edit(-1);
+            this.CurrentId = MagicValue.IdNull;
+            this.Edit(MagicValue.IdNull);
         }       
 
         /// <summary>
@@ -365,7 +365,7 @@ namespace SyviRel.XFramework.Web.UI
             T entity = Activator.CreateInstance<T>();
 
             // 新记录生成对象 
-            if (id != -1)
+            if (id != MagicValue.IdNull)
             {
                 // 已经有的记录生成对象
                 entity = EntityHelper<T>.Select(id);
@@ -473,7 +473,7 @@ namespace SyviRel.XFramework.Web.UI
         protected void Back()
         {
             // 将Id保持在无操作的状态
-            this.CurrentId = -1;
+            this.CurrentId = MagicValue.IdNull;
 
             this.SearchPanel.Visible = true;
             this.SearchUpdatePanel.Update();
@@ -488,7 +488,7 @@ namespace SyviRel.XFramework.Web.UI
         /// <param name="id">数据Id，为-1时清空控件</param>
         protected virtual void BindEditData(int id)
         {
-            if (id == -1)
+            if (id == MagicValue.IdNull)
             {
                 // 控件的场合
                 foreach (Control control in this.EditPanel.Controls)

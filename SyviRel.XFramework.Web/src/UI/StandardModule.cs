@@ -170,8 +170,8 @@ namespace SyviRel.XFramework.Web.UI
         {
             // -1 makes BindEditData clear the form, Save create a new entity and Cancel return to
             // the list.
-            CurrentId = -1;
-            Edit(-1);
+            CurrentId = MagicValue.IdNull;
+            Edit(MagicValue.IdNull);
         }
 
         protected void btnEdit_Click(object sender, EventArgs e)
@@ -322,7 +322,7 @@ namespace SyviRel.XFramework.Web.UI
         protected virtual int Save(int id)
         {
             T entity = Activator.CreateInstance<T>();
-            if (id != -1)
+            if (id != MagicValue.IdNull)
             {
                 entity = EntityHelper<T>.Select(id);
             }
@@ -396,7 +396,7 @@ namespace SyviRel.XFramework.Web.UI
             // The key property named by IdName must be an int. When it is -1 the edit form stays
             // open; otherwise the saved record is shown.
             int rtnId = (int)entity.GetType().GetProperty(idName).GetValue(entity, null);
-            if (rtnId != -1)
+            if (rtnId != MagicValue.IdNull)
             {
                 #region Display Data to Data Module
                 View(rtnId);
@@ -410,7 +410,7 @@ namespace SyviRel.XFramework.Web.UI
         {
             // A record that was never saved has nothing to show, so cancelling returns to the
             // list.
-            if (id == -1)
+            if (id == MagicValue.IdNull)
             {
                 Back();
             }
@@ -439,7 +439,7 @@ namespace SyviRel.XFramework.Web.UI
         protected void Back()
         {
             // Init
-            CurrentId = -1;
+            CurrentId = MagicValue.IdNull;
 
             SearchPanel.Visible = true;
             SearchUpdatePanel.Update();
@@ -459,7 +459,7 @@ namespace SyviRel.XFramework.Web.UI
         /// </summary>
         protected virtual void BindViewData(int id)
         {
-            if (id == -1)
+            if (id == MagicValue.IdNull)
             {
                 return;
             }
@@ -492,7 +492,7 @@ namespace SyviRel.XFramework.Web.UI
         protected virtual void BindEditData(int id)
         {
             // A new record clears text boxes, check boxes and drop-down selections.
-            if (id == -1)
+            if (id == MagicValue.IdNull)
             {
                 foreach (Control ctrl in EditPanel.Controls)
                 {
