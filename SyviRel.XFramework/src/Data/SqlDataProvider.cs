@@ -5,7 +5,7 @@ using System.Data.SqlClient;
 namespace SyviRel.XFramework.Data
 {
 	/// <summary>
-	/// SQL Server için özel olarak tasarlanmış bir veri sağlayıcı sınıfı
+	/// A data provider made for SQL Server.
 	/// </summary>
 	public class SqlDataProvider : DataProvider
 	{
@@ -107,7 +107,7 @@ namespace SyviRel.XFramework.Data
 				SqlDataAdapter adapter = new SqlDataAdapter(command);
 				adapter.Fill(ds);
 
-				//Parametreler içinde Output olanları bul ve değerlerini al.
+				// Read the values of the output parameters.
 				if (null != parameters)
 				{
 					foreach (Criteria criteria in parameters)
@@ -157,7 +157,7 @@ namespace SyviRel.XFramework.Data
 				SqlDataAdapter adapter = new SqlDataAdapter(command);
 				adapter.Fill(ds);
 
-				//Parametreler içinde Output olanları bul ve değerlerini al.
+				// Read the values of the output parameters.
 				if (null != parameters)
 				{
 					foreach (Criteria criteria in parameters)

@@ -35,7 +35,7 @@ namespace SyviRel.XFramework.Web.UI.WebControls
         private Control button = null;
         #endregion
 
-        #region Properites
+        #region Properties
         [Category("Control Mapping"), TypeConverter(typeof(TextBoxDropDown))]
         public string TextBoxID
         {
